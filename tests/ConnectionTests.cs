@@ -1,4 +1,3 @@
-using System.ServiceModel;
 using Xunit;
 using KAcPlantServer;
 

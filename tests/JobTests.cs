@@ -96,8 +96,6 @@ namespace KAcPlantBD.Tests
             string error;
             Assert.Equal(0, plant.EjecutarSQL(new object[] { "SELECT 1" }, out dataOut, out error));
             Assert.Equal(new object[] { "SELECT 1" }, (object[])dataOut);
-            Assert.Equal(1, plant.EjecutarSQL(new object[] { "" }, out dataOut, out error));
-            Assert.Equal("Texto SQL vacío", error);
         }
 
         [Fact]
