@@ -84,12 +84,7 @@ namespace KAcPlantBD
             }
             catch (System.TimeoutException e)
             {
-                InicializaServer();
-                result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (result != null)
-                    return result;
-                else
-                    return System.DBNull.Value;                
+                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + Message);
             }
             catch (System.Exception e)
             {
@@ -523,12 +518,7 @@ namespace KAcPlantBD
             }
             catch (System.TimeoutException e)
             {
-                InicializaServer();
-                Object[] sDataIN = (Object[])pDataIN;
-                Object[] sDataOUT;
-                int result = com.EjecutarSQL(sDataIN, out sDataOUT, out pStError);
-                pDataOUT = sDataOUT;
-                return result; 
+                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + "  " + Message);
             }
             catch (System.Exception e)
             {
@@ -542,12 +532,15 @@ namespace KAcPlantBD
 
         /// <summary>
         /// Saves both values so that InicializaServer can rebuild the channel after a failure. A
-        /// new channel replaces the field, and the old one is neither closed nor aborted here.
+        /// new channel replaces the field, and the old one is aborted here.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {
             this.g_valueA = valueA;
             this.g_valueB = valueB;
+
+            if (com != null)
+                ((System.ServiceModel.IClientChannel)com).Abort();
 
             com = new global::KactusDiscovery.ServiceWrapper<global::KAcPlantBD.ServiceReference.IKAcPlantWCF>(valueA, valueB).Channel;
         }

@@ -1,3 +1,5 @@
+using System.Runtime.InteropServices;
+using System.Text;
 using Xunit;
 using KAcPlantServer;
 
@@ -17,17 +19,35 @@ namespace KAcPlantBD.Tests
         }
 
         [Fact]
-        public void EjecutarSQLLogsInAgainAfterTheSessionIsLost()
+        public void AS_GetRecordsLogsInAgainAfterTheSessionIsLost()
         {
             using (var server = new Server())
             {
                 var plant = server.Login();
                 server.Host.Close();
                 server.Host = KAcPlantService.Open(server.Port);
-                object dataOut;
+                int recsOut;
+                object parameters = "", ownerData = null;
+                Assert.IsType<byte[]>(plant.AS_GetRecords("dspEmpresas", 0, out recsOut, 0, "", ref parameters, ref ownerData));
+                Assert.Equal(0, recsOut);
+            }
+        }
+
+        // Under Mono a call on a session that the server has lost ends in a TimeoutException.
+        [Fact]
+        public void UpdatesThatTimeOutAreNotSentAgain()
+        {
+            using (var server = new Server())
+            {
+                var sql = server.Login();
+                var updates = server.Login();
+                server.Host.Close();
+                server.Host = KAcPlantService.Open(server.Port);
+                object dataOut, ownerData = null;
                 string error;
-                Assert.Equal(0, plant.EjecutarSQL(new object[] { "SELECT 1" }, out dataOut, out error));
-                Assert.Equal(new object[] { "SELECT 1" }, (object[])dataOut);
+                int errorCount;
+                Assert.Contains("TimeoutException", Assert.Throws<COMException>(() => sql.EjecutarSQL(new object[] { "SELECT 1" }, out dataOut, out error)).Message);
+                Assert.Contains("TimeoutException", Assert.Throws<COMException>(() => updates.AS_ApplyUpdates("dspEmpleados", Encoding.UTF8.GetBytes("3;Eva\n"), 0, out errorCount, ref ownerData)).Message);
             }
         }
 
