@@ -15,7 +15,7 @@ namespace KAcPlantBD
         /// <summary>
         /// Must be called first, because it creates the service channel.
         /// </summary>
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string address, string serviceName);
         int ProgramLogin(Object p_data_in, out Object p_data_out, out string p_txtError);
 
         int Generic(Object pDataIN, out Object pDataOUT);

@@ -30,8 +30,8 @@ namespace KAcPlantBD
         private object g_data_in;
         private object g_data_out;
         private string g_Txterror;
-        private string g_valueA;
-        private string g_valueB;
+        private string g_address;
+        private string g_serviceName;
 
         public KAcPlant()
         {
@@ -44,7 +44,7 @@ namespace KAcPlantBD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_address, g_serviceName);
             // ProgramLogin returns 0 when the channel itself fails, so that kind of failure does
             // not throw here. The retry that follows then meets the failure again.
             if (this.ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
@@ -534,15 +534,15 @@ namespace KAcPlantBD
         /// Saves both values so that InicializaServer can rebuild the channel after a failure. A
         /// new channel replaces the field, and the old one is aborted here.
         /// </summary>
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string address, string serviceName)
         {
-            this.g_valueA = valueA;
-            this.g_valueB = valueB;
+            this.g_address = address;
+            this.g_serviceName = serviceName;
 
             if (com != null)
                 ((System.ServiceModel.IClientChannel)com).Abort();
 
-            com = new global::KactusDiscovery.ServiceWrapper<global::KAcPlantBD.ServiceReference.IKAcPlantWCF>(valueA, valueB).Channel;
+            com = new global::KactusDiscovery.ServiceWrapper<global::KAcPlantBD.ServiceReference.IKAcPlantWCF>(address, serviceName).Channel;
         }
 
          private void OnChannelFaulted(object sender, EventArgs e)

@@ -4,17 +4,17 @@ using System.ServiceModel.Channels;
 namespace KactusDiscovery
 {
     /// <summary>
-    /// Builds the channel to the service valueB of the application server at valueA (host:port).
+    /// Builds the channel to the service serviceName of the application server at address (host:port).
     /// The contract requires a session, so the binding is TCP, which keeps one per channel.
     /// </summary>
     public class ServiceWrapper<T>
     {
         public T Channel { get; private set; }
 
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string address, string serviceName)
         {
             Binding binding = new CustomBinding(new TextMessageEncodingBindingElement(), new TcpTransportBindingElement());
-            Channel = new ChannelFactory<T>(binding, new EndpointAddress("net.tcp://" + valueA + "/" + valueB)).CreateChannel();
+            Channel = new ChannelFactory<T>(binding, new EndpointAddress("net.tcp://" + address + "/" + serviceName)).CreateChannel();
         }
     }
 }
