@@ -2,8 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
 using KactusDiscovery;
-using System.ServiceModel.Description;
-using System.ServiceModel.Channels;
 using KAcPlantBD.ServiceReference;
 
 namespace KAcPlantBD
@@ -25,7 +23,7 @@ namespace KAcPlantBD
         /// </summary>
         string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
-        private global::KAcPlantBD.ServiceReference.IKAcPlantWCF com;
+        private IKAcPlantWCF com;
         
         private object g_data_in;
         private object g_data_out;
@@ -101,7 +99,7 @@ namespace KAcPlantBD
             // any other scalar is wrapped. For example, Params = 5 is sent as {5}.
             if (Params is System.DBNull) Params = "";
             Object[] obj ;
-            if ( Params is Object[] && !( Params is System.DBNull))
+            if (Params is Object[])
                  obj = (Object[])(Params);
             else
             {
@@ -363,11 +361,9 @@ namespace KAcPlantBD
         /// </summary>
         public DateTime BuscarFechaServidor()
         {
-            DateTime result;
             try
-            {   
-                result = com.BuscarFechaServidor();
-                return result;
+            {
+                return com.BuscarFechaServidor();
             }
             catch (FaultException ex)
             {
@@ -445,8 +441,7 @@ namespace KAcPlantBD
             try
             {
                 Object[] sDataIN = (Object[])pDataIN;
-                int result = com.GenerarRMT(sDataIN);
-                return result;
+                return com.GenerarRMT(sDataIN);
             }
             catch (FaultException ex)
             {
@@ -542,7 +537,7 @@ namespace KAcPlantBD
             if (com != null)
                 ((System.ServiceModel.IClientChannel)com).Abort();
 
-            com = new global::KactusDiscovery.ServiceWrapper<global::KAcPlantBD.ServiceReference.IKAcPlantWCF>(address, serviceName).Channel;
+            com = new ServiceWrapper<IKAcPlantWCF>(address, serviceName).Channel;
         }
 
          private void OnChannelFaulted(object sender, EventArgs e)
